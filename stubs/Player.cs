@@ -4,7 +4,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public static class Player
@@ -70,7 +69,7 @@ public static class Player
 	private static void Send(string method) {
 		foreach (Component script in camera.GetComponentsInChildren(typeof(MonoBehaviour))) {
 			try {
-				script.GetType().GetMethod(method)?.Invoke(script, BindingFlags.DoNotWrapExceptions, null, null, null);
+				GameObject.Call(script, method, null);
 			} catch (Exception e) {
 				Console.WriteLine("[Exception] " + e.GetType().Name + ": " + e.Message);
 			}

@@ -64,10 +64,17 @@ namespace UnityEngine
 		
 		public void SendMessage(string methodName, object value = null) {
 			foreach (Component c in components.ToArray()) {
-				MethodInfo m = c.GetType().GetMethod(methodName);
-				if (m != null) {
-					m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new object[] { value }, null);
-				}
+				Call(c, methodName, value);
+			}
+		}
+		
+		/// <summary>
+		/// Calls the component's public method of that name, if it has one; its exceptions pass unwrapped.
+		/// </summary>
+		internal static void Call(Component c, string methodName, object value) {
+			MethodInfo m = c.GetType().GetMethod(methodName);
+			if (m != null) {
+				m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new object[] { value }, null);
 			}
 		}
 	}
