@@ -48,6 +48,11 @@ public class guiMenu
 	
 	public	string	driverModel = string.Empty;
 	
+	/// <summary>
+	/// The paint that OpenFile last made for each car, so the next load can release it.
+	/// </summary>
+	public	Hash	paintTextures = new Hash();
+	
 	private	char	pathChar = '/';
 	
 	public virtual 	void Awake() {
@@ -313,6 +318,11 @@ public class guiMenu
 			// Car paint gets the specular map in its alpha channel; hauler and driver textures are
 			// loaded as they are.
 			Texture2D	specTexture = getSpecular(pathToFile);
+			// Only paint made here is released; the model's own texture is left alone.
+			if (paintTextures[currentModel] != null) {
+				Destroy(((Texture2D) (paintTextures[currentModel])));
+			}
+			paintTextures[currentModel] = specTexture;
 			o.renderer.material.mainTexture = specTexture;
 		}
 	}
@@ -389,10 +399,13 @@ public class guiMenu
 		// Make sure specular image is the right size.
 		if ((diffuse.width != bspec.width) || (diffuse.height != bspec.height)) {
 			// Resizes so both pixel arrays have the same length for the per-index copy below.
+			Texture2D	loadedSpec = bspec;
 			bspec = this.texreduct(bspec, diffuse.width, diffuse.height);
+			Destroy(loadedSpec);
 		}
 		Color[]	colors = diffuse.GetPixels();
 		Color[]	scolors = bspec.GetPixels();
+		Destroy(bspec);
 		
 		for(int i = 0; i < colors.Length; ++i) {
 			// Alpha comes from brightness only, so a coloured specular map loses its hue.

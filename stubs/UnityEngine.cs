@@ -13,8 +13,14 @@ namespace UnityEngine
 	{
 		public string name;
 		
+		internal bool destroyed;
+		
 		public static implicit operator bool(Object o) {
-			return o != null;
+			return o != null && !o.destroyed;
+		}
+		
+		public static void Destroy(Object obj) {
+			obj.destroyed = true;
 		}
 	}
 	
