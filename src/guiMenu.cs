@@ -106,9 +106,8 @@ public class guiMenu
 	}
 	
 	public virtual 	void moveCam(	object pos	) {
-		object	switchValue = (pos);
 		// Only "top" is handled; any other value leaves the camera where it is.
-		if (object.Equals(switchValue, ("top"))) {
+		if (object.Equals(pos, "top")) {
 			camera.transform.position = new Vector3(-1, 3.5f, -16.4f);
 			camera.transform.rotation = new Quaternion(-0.1f, 0, 0, -1.0f);
 		}
@@ -350,8 +349,8 @@ public class guiMenu
 		for(id=0; id < modList.Length; ++id) {
 			
 			// Skips names with no active object, since HideAllSubs would throw on null.
-			if (GameObject.Find((modList[id] as string))) {
-				HideAllSubs(GameObject.Find((modList[id] as string)));
+			if (GameObject.Find(modList[id])) {
+				HideAllSubs(GameObject.Find(modList[id]));
 			}
 			
 		}
@@ -389,7 +388,7 @@ public class guiMenu
 	public virtual 	Texture2D getSpecular(	object skinPath	) {
 		//Merges the specular map with the diffuse map.
 		
-		WWW	loaderT = new WWW((string) ("file://" + skinPath));
+		WWW	loaderT = new WWW("file://" + skinPath);
 		// Expects one specular file per model, e.g. "spec_Camry.png" under Resources.
 		WWW	loaderS = new WWW((((("file://" + Application.dataPath) + "/Resources/spec_") + currentModel) + ".png"));
 		
@@ -426,8 +425,7 @@ public class guiMenu
 	public virtual 	Texture2D texreduct(	Texture2D tex,
 									float xb,
 									float yb	) {
-		Texture2D	newB = null;
-		newB = new Texture2D(((int) (xb)), ((int) (yb)));
+		Texture2D	newB = new Texture2D(((int) (xb)), ((int) (yb)));
 		for(int x = 0; x < xb; ++x) {
 			for(int y = 0; y < yb; ++y) {
 				//http://bytes.com/topic/visual-basic/answers/765881-reducing-width-image-without-pixel-order
