@@ -63,12 +63,12 @@ public class guiMenu
 		} 
 	}
 	
-	public virtual 	void addTextureToModel(	object t,
-							object m	) {
+	public virtual 	void addTextureToModel(	object textureUrl,
+							object modelName	) {
 		// GameObject.Find returns null when no active object has this name, so the renderer access
 		// then throws.
-		GameObject	obj = GameObject.Find(((string) (m)));
-		WWW	loader = new WWW(((string) (t)));
+		GameObject	obj = GameObject.Find(((string) (modelName)));
+		WWW	loader = new WWW(((string) (textureUrl)));
 		// Loads the file's pixels into the existing main texture, so every material sharing that
 		// texture changes too.
 		loader.LoadImageIntoTexture(((Texture2D) (obj.renderer.material.mainTexture)));
@@ -308,8 +308,8 @@ public class guiMenu
 			} else if (driverModel == "Helmet") {
 				o = GameObject.Find("Helmet");
 			}
-			WWW	loaderC = new WWW(("file://" + pathToFile));
-			loaderC.LoadImageIntoTexture(((Texture2D) (o.renderer.material.mainTexture)));
+			WWW	loader = new WWW(("file://" + pathToFile));
+			loader.LoadImageIntoTexture(((Texture2D) (o.renderer.material.mainTexture)));
 		} else {
 			// Cars carry their paint on a child named "body", so the path form "Car/body" is
 			// needed.
