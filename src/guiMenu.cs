@@ -158,9 +158,9 @@ public class guiMenu
 				
 				// The car shadow is forced off for Hauler and Driver even when showShadow is true.
 				if (((showShadow && (currentModel != "Hauler")) && (currentModel != "Driver"))) {
-					GameObject.Find(("shadowCar")).renderer.enabled = true;
+					GameObject.Find("shadowCar").renderer.enabled = true;
 				} else {
-					GameObject.Find(("shadowCar")).renderer.enabled = false;
+					GameObject.Find("shadowCar").renderer.enabled = false;
 				}
 				
 				if (currentModel == "Driver") {
@@ -179,7 +179,7 @@ public class guiMenu
 						SendMessage("OpenFileWindow");
 					}
 					if (currentTexture != string.Empty) {
-						GUILayout.Box((("Current Texture: ") + System.IO.Path.GetFileName(currentTexture)));
+						GUILayout.Box("Current Texture: " + System.IO.Path.GetFileName(currentTexture));
 						if (GUILayout.Button("Refresh Texture")) {
 							// Re-reads the same path so edits made to the file on disk show up
 							// without picking it again.
@@ -198,8 +198,8 @@ public class guiMenu
 				GUILayout.Box("Camera Settings Back Color");
 				camera.backgroundColor = RGBSlider(camera.backgroundColor);
 				
-				GUILayout.Box(("Cam Pos: ") + camera.transform.position);
-				GUILayout.Box(("Cam Rot: ") + camera.transform.rotation);
+				GUILayout.Box("Cam Pos: " + camera.transform.position);
+				GUILayout.Box("Cam Rot: " + camera.transform.rotation);
 				
 				GUILayout.Box("Background Scene");
 				if (GUILayout.Button("Load Background")) {
@@ -390,7 +390,7 @@ public class guiMenu
 		
 		WWW	loaderT = new WWW("file://" + skinPath);
 		// Expects one specular file per model, e.g. "spec_Camry.png" under Resources.
-		WWW	loaderS = new WWW((((("file://" + Application.dataPath) + "/Resources/spec_") + currentModel) + ".png"));
+		WWW	loaderS = new WWW("file://" + Application.dataPath + "/Resources/spec_" + currentModel + ".png");
 		
 		Texture2D	diffuse = loaderT.texture;
 		Texture2D	bspec = loaderS.texture;

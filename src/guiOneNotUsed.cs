@@ -40,7 +40,7 @@ public class guiOneNotUsed
 		
 		if (GUI.Button(new Rect(10, 70, 120, 30), "reload chevy")) {
 			var	surf = GameObject.Find("wccarbody");
-			var	loaderS = new WWW((("file://" + Application.dataPath) + "/cars/CHEVY_REALTREE.jpg"));
+			var	loaderS = new WWW("file://" + Application.dataPath + "/cars/CHEVY_REALTREE.jpg");
 			
 			// Overwrites the pixels of the shared texture instead of assigning a new one.
 			loaderS.LoadImageIntoTexture(((Texture2D) (surf.renderer.material.mainTexture)));
@@ -55,9 +55,9 @@ public class guiOneNotUsed
 		}
 		
 		// Shows both the raw quaternion component and the Euler angle in degrees for each axis.
-		GUI.Label(new Rect(200, 10, 300, 100), (((("X:") + camera.transform.rotation.x) + " ") + camera.transform.rotation.eulerAngles.x));
-		GUI.Label(new Rect(200, 30, 300, 100), (((("Y:") + camera.transform.rotation.y) + " ") + camera.transform.rotation.eulerAngles.y));
-		GUI.Label(new Rect(200, 50, 300, 100), (((("Z:") + camera.transform.rotation.z) + " ") + camera.transform.rotation.eulerAngles.z));
+		GUI.Label(new Rect(200, 10, 300, 100), "X:" + camera.transform.rotation.x + " " + camera.transform.rotation.eulerAngles.x);
+		GUI.Label(new Rect(200, 30, 300, 100), "Y:" + camera.transform.rotation.y + " " + camera.transform.rotation.eulerAngles.y);
+		GUI.Label(new Rect(200, 50, 300, 100), "Z:" + camera.transform.rotation.z + " " + camera.transform.rotation.eulerAngles.z);
 	}
 	
 	public virtual 	Color RGBSlider(	Rect screenRect,
