@@ -366,7 +366,7 @@ public class guiMenu
 	}
 	
 	public virtual 	void ShowAllSubs(	object xObj	) {
-		//Shows all objects' chidren.
+		//Shows all objects' children.
 		
 		foreach(Renderer rend  in  ((GameObject) xObj).GetComponentsInChildren(typeof(Renderer))) {
 			rend.enabled = true;
